@@ -1,0 +1,105 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class PlayerMovement : MonoBehaviour
+{
+	public float speed;
+
+	public float minDistance;
+
+	public GameObject animationObject;
+
+	private Vector3 targetPosition;
+
+	private Vector3 startPoint;
+
+	private float startTime;
+
+	private RaycastHit currentHit;
+
+	private bool isMoving;
+
+	public PlayerMovement()
+	{
+		speed = 10f;
+		minDistance = 0.25f;
+	}
+
+	public virtual void Start()
+	{
+		animationObject.animation.Play("idle");
+	}
+
+	public virtual void Update()
+	{
+		if (StageManagerScript.instance.gamePlayState != GamePlayState.world)
+		{
+			return;
+		}
+		if (Input.GetButtonDown("Fire1"))
+		{
+			UpdateTargetPosition();
+		}
+		UpdateMovement();
+	}
+
+	public virtual void UpdateTargetPosition()
+	{
+		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+		RaycastHit hit = default(RaycastHit);
+		// Bit mask 256 selects only layer 8.
+		int layer_mask = 256;
+		if (Physics.Raycast(ray, out hit, float.PositiveInfinity, layer_mask))
+		{
+			startPoint = ((Component)this).transform.position;
+			targetPosition = hit.point;
+			startTime = Time.time;
+		}
+		// Set even when the ray misses, so the player walks to the last target again.
+		isMoving = true;
+	}
+
+	public virtual void UpdateMovement()
+	{
+		if (!isMoving)
+		{
+			return;
+		}
+		// Stops within minDistance, then snaps; with speed 10 and a 0.25 threshold, steps over 0.5
+		// per frame may overshoot and oscillate.
+		if (!(Vector3.Distance(((Component)this).transform.position, targetPosition) <= minDistance))
+		{
+			// The direction is fixed from the click's start point, not recomputed toward the
+			// target each frame.
+			Vector3 lerpNorm = (targetPosition - startPoint).normalized;
+			((Component)this).transform.position = ((Component)this).transform.position + lerpNorm * speed * Time.deltaTime;
+			((Component)this).transform.LookAt(targetPosition);
+			animationObject.animation.CrossFade("walk", 0.125f);
+		}
+		else
+		{
+			((Component)this).transform.position = targetPosition;
+			animationObject.animation.CrossFade("idle", 0.125f);
+			isMoving = false;
+		}
+	}
+
+	public virtual void UpdateOrientation()
+	{
+		int layer_mask = 256;
+		Vector3 feetDirection = ((Component)this).transform.TransformDirection(Vector3.up * (-1));
+		// The ray starts one localScale.y above the pivot and casts down, so ground just below the
+		// origin is still found.
+		Vector3 feetPosition = ((Component)this).transform.position + ((Component)this).transform.TransformDirection(Vector3.up * ((Component)this).transform.localScale.y);
+		RaycastHit hit = default(RaycastHit);
+		Vector3 hitNormal = default(Vector3);
+		if (Physics.Raycast(feetPosition, feetDirection, out hit, float.PositiveInfinity, layer_mask))
+		{
+			hitNormal = hit.normal;
+			((Component)this).transform.LookAt(targetPosition, hitNormal);
+			currentHit = hit;
+			((Component)this).transform.position = hit.point;
+		}
+	}
+}
