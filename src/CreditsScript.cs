@@ -48,9 +48,9 @@ public class CreditsScript : MonoBehaviour
 			currentAlpha -= 1 / fadeLength * Time.deltaTime;
 			if (currentAlpha <= 0) {
 				currentAlpha = 0;
+				fadeState = FadeState.fading_in;
 				// Advances only after fully faded out, so text never swaps while visible.
 				GetNextCreditsLine();
-				fadeState = FadeState.fading_in;
 			}
 		} else if (fadeState == FadeState.holding) {
 			holdTimer += Time.deltaTime;
