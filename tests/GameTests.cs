@@ -42,6 +42,17 @@ public class GameTests
 		return FormattableString.Invariant($"mouse={seen.x * Screen.width},{seen.y * Screen.height}");
 	}
 
+	private static List<T> EachFrame<T>(int frames, Func<T> read)
+	{
+		List<T> seen = new List<T>();
+		for (int i = 0; i < frames; i++)
+		{
+			Host.Run(Time.deltaTime);
+			seen.Add(read());
+		}
+		return seen;
+	}
+
 	// The next level loaded within that time, or null.
 	private static string NextLevel(float seconds)
 	{
@@ -313,12 +324,7 @@ public class GameTests
 	public void NextRabbitLightThrobsBetweenItsBounds()
 	{
 		Start("GameWorld");
-		List<float> seen = new List<float>();
-		for (int i = 0; i < 20; i++)
-		{
-			Host.Run(Time.deltaTime);
-			seen.Add(Script<Light>("Next Rabbit Indicator").intensity);
-		}
+		List<float> seen = EachFrame(20, () => Script<Light>("Next Rabbit Indicator").intensity);
 		Assert.Equal(0f, seen.Min());
 		Assert.Equal(8f, seen.Max());
 	}
@@ -327,12 +333,7 @@ public class GameTests
 	public void RuinColourThrobs()
 	{
 		Start("GameWorld");
-		List<Color> seen = new List<Color>();
-		for (int i = 0; i < 4; i++)
-		{
-			Host.Run(Time.deltaTime);
-			seen.Add(Script<Renderer>("Ruin").material.color);
-		}
+		List<Color> seen = EachFrame(4, () => Script<Renderer>("Ruin").material.color);
 		Assert.Equal(new[] { 0f, 1f, 0f, 1f }, seen.Select(c => c.r));
 		Assert.All(seen, c => Assert.True(c.r == c.g && c.g == c.b && c.a == 1f));
 	}
