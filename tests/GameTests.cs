@@ -193,7 +193,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void ClickOnTheGroundWalksTheWalkerThere()
+	public void ClickOnTheGroundWalksTheWalkerThereAndAMissWalksToTheLastTargetAgain()
 	{
 		Start("GameWorld");
 		Vector3 target = new Vector3(-10, 0, 20);
@@ -203,15 +203,6 @@ public class GameTests
 		Host.Run(3);
 		Assert.True(Near(target, Get("Walker").transform.position, 0.1f));
 		Assert.Equal("idle", Clip("Walker"));
-	}
-
-	[Fact]
-	public void ClickMissingTheGroundWalksToTheLastTargetAgain()
-	{
-		Start("GameWorld");
-		Vector3 target = new Vector3(-10, 0, 20);
-		Host.Run(Time.deltaTime, "Fire1", Click(target));
-		Host.Run(4);
 		Get("Walker").transform.position = new Vector3(-30, 0, 0);
 		Get("Ground").layer = 0;
 		Host.Run(Time.deltaTime, "Fire1", Click(new Vector3(20, 0, 0)));
