@@ -59,6 +59,7 @@ public class CameraPerchNavigationScript : MonoBehaviour
 	public virtual void FlyToOverworld ()
 	{
 		// Overworld following resumes at once from wherever the tween left the camera.
+		iTween.Stop(gameObject);
 		isOverworld = true;
 	}
 	

@@ -15,6 +15,7 @@ public class CreditsScript : MonoBehaviour
 	private int currentCreditsLine;
 	private float overlayAlpha = 1.0f;
 	private AudioListener audioListener;
+	private bool fadingToTitle;
 
 
 	public virtual void Start ()
@@ -59,8 +60,10 @@ public class CreditsScript : MonoBehaviour
 			}
 		}
 		
-		// Every key press starts another fade coroutine; each one ends by loading the title scene.
-		if (Input.anyKeyDown) {
+		// The first key press ends the fade-in and starts the one fade that loads the title scene.
+		if (Input.anyKeyDown && !fadingToTitle) {
+			fadingToTitle = true;
+			StopAllCoroutines();
 			StartCoroutine(FadeToTitleScreen());
 		}
 	}

@@ -151,20 +151,22 @@ public class MainMenuScript : MonoBehaviour
 			// focused index.
 			if (SelectOptionKeyPressed() && currentControlIndex == 0)
 			{
-				// Repeated presses during the fade start further coroutines, since nothing here
-				// blocks them.
+				// The first press takes the menu's key input, so no further fade starts.
+				guiReadyForKeyInput = false;
 				StartCoroutine(FadeOutAndStart());
 			}
 			GUI.SetNextControlName(RuntimeServices.op_Addition(string.Empty, 1));
 			GUILayout.Button("Credits");
 			if (SelectOptionKeyPressed() && currentControlIndex == 1)
 			{
+				guiReadyForKeyInput = false;
 				StartCoroutine(FadeOutAndCredits());
 			}
 			GUI.SetNextControlName(RuntimeServices.op_Addition(string.Empty, 2));
 			GUILayout.Button("Quit");
 			if (SelectOptionKeyPressed() && currentControlIndex == 2)
 			{
+				guiReadyForKeyInput = false;
 				StartCoroutine(FadeOutAndQuit());
 			}
 			// Focus must be set after all three named controls exist in this layout pass.
@@ -225,8 +227,8 @@ public class MainMenuScript : MonoBehaviour
 
 	private bool SelectOptionKeyPressed()
 	{
-		// Return or keypad Enter on release, or the Run button on press.
-		return Input.GetKeyUp("return") || Input.GetKeyUp("enter") || Input.GetButtonDown("Run");
+		// Return or keypad Enter on release, or the Run button on press, while the menu takes key input.
+		return guiReadyForKeyInput && (Input.GetKeyUp("return") || Input.GetKeyUp("enter") || Input.GetButtonDown("Run"));
 	}
 
 	public virtual IEnumerator SetGuiKeyDelay(float delayLength)

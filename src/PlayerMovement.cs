@@ -29,6 +29,7 @@ public class PlayerMovement : MonoBehaviour
 	public virtual void Start()
 	{
 		animationObject.animation.Play("idle");
+		targetPosition = ((Component)this).transform.position;
 	}
 
 	public virtual void Update()
@@ -66,14 +67,13 @@ public class PlayerMovement : MonoBehaviour
 		{
 			return;
 		}
-		// Stops within minDistance, then snaps; with speed 10 and a 0.25 threshold, steps over 0.5
-		// per frame may overshoot and oscillate.
+		// Stops within minDistance, then snaps; a step never goes past the target.
 		if (!(Vector3.Distance(((Component)this).transform.position, targetPosition) <= minDistance))
 		{
 			// The direction is fixed from the click's start point, not recomputed toward the
 			// target each frame.
 			Vector3 lerpNorm = (targetPosition - startPoint).normalized;
-			((Component)this).transform.position = ((Component)this).transform.position + lerpNorm * speed * Time.deltaTime;
+			((Component)this).transform.position = ((Component)this).transform.position + lerpNorm * Mathf.Min(speed * Time.deltaTime, Vector3.Distance(((Component)this).transform.position, targetPosition));
 			((Component)this).transform.LookAt(targetPosition);
 			animationObject.animation.CrossFade("walk", 0.125f);
 		}

@@ -1,9 +1,10 @@
 // Stand-in for the iTween tweening asset: MoveTo and RotateTo with the keys "position" / "rotation" (euler
 // angles), "time" and "easeType" ("easeInOutSine"; any other is linear). Each call adds a tween component
 // that moves or turns its object from where it is to the target, frame by frame, ends exactly there and
-// then removes itself.
+// then removes itself. Stop removes the object's tweens where they are.
 using System;
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -27,6 +28,11 @@ public class iTween : MonoBehaviour
 		iTween tween = Launch(target, args);
 		tween.turns = true;
 		tween.toRotation = Quaternion.Euler((Vector3)args["rotation"]);
+	}
+
+	public static void Stop(GameObject target)
+	{
+		target.components.OfType<iTween>().ToList().ForEach(Destroy);
 	}
 
 	private static iTween Launch(GameObject target, Hashtable args)

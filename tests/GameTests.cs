@@ -208,6 +208,13 @@ public class GameTests
 		Host.Run(Time.deltaTime, "Fire1", Click(new Vector3(20, 0, 0)));
 		Host.Run(4);
 		Assert.True(Near(target, Get("Walker").transform.position, 0.1f));
+		Get("Ground").layer = 8;
+		// A step of 1, as at a low frame rate, is more than twice the stop distance; 28.5 to go.
+		Script<PlayerMovement>("Walker").speed = 50;
+		Host.Run(Time.deltaTime, "Fire1", Click(new Vector3(-10, 0, -8.5f)));
+		Host.Run(1);
+		Assert.True(Near(new Vector3(-10, 0, -8.5f), Get("Walker").transform.position, 0.1f));
+		Assert.Equal("idle", Clip("Walker"));
 	}
 
 	[Theory]

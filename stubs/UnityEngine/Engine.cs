@@ -124,7 +124,7 @@ namespace UnityEngine
 	// AsyncOperation its load. It ends with its script.
 	public class Coroutine
 	{
-		private readonly MonoBehaviour owner;
+		internal readonly MonoBehaviour owner;
 		private readonly IEnumerator routine;
 		private object wait;
 		private float until;
@@ -219,7 +219,7 @@ namespace UnityEngine
 		internal static int frame;
 		internal static string pendingLevel;
 		internal static AsyncOperation pendingOperation;
-		private static readonly List<Coroutine> coroutines = new List<Coroutine>();
+		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
 		// One frame: Awake and Start of new scripts, Update, coroutines, triggers, OnGUI and OnDrawGizmos,
