@@ -31,7 +31,7 @@ public class BirdGuidanceMovementScript : MonoBehaviour
 			// Random.Range with int bounds excludes the max, so the index stays within the array.
 			int targetRabbitIndex = Random.Range(0, rabbitInstances.Length);
 			
-			GameObject targetRabbit = (GameObject)rabbitInstances[targetRabbitIndex];
+			GameObject targetRabbit = rabbitInstances[targetRabbitIndex];
 			transform.position = player.transform.position;
 			transform.LookAt(targetRabbit.transform);
 			

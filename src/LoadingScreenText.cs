@@ -52,7 +52,7 @@ public class LoadingScreenText : MonoBehaviour
 		int guiHeight = 430;
 		// Scales a fixed 760x430 layout to the screen, so rects below are in that virtual space,
 		// e.g. at 1520x860 every unit is two pixels.
-		guiMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1f * (float)Screen.width / (float)guiWidth, 1f * (float)Screen.height / (float)guiHeight, 1f));
+		guiMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1f * Screen.width / guiWidth, 1f * Screen.height / guiHeight, 1f));
 		GUI.matrix = guiMatrix;
 		GUI.skin = skin;
 		Rect loadingTextRect = default(Rect);

@@ -99,7 +99,7 @@ public class MainMenuScript : MonoBehaviour
 		Matrix4x4 guiMatrix = default(Matrix4x4);
 		int guiWidth = 760;
 		int guiHeight = 430;
-		guiMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1f * (float)Screen.width / (float)guiWidth, 1f * (float)Screen.height / (float)guiHeight, 1f));
+		guiMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1f * Screen.width / guiWidth, 1f * Screen.height / guiHeight, 1f));
 		GUI.matrix = guiMatrix;
 		if (menuActive)
 		{
@@ -122,17 +122,17 @@ public class MainMenuScript : MonoBehaviour
 			buttonColor.a = guiAlpha;
 			GUI.color = buttonColor;
 			Rect menuRect = default(Rect);
-			menuRect = checked(new Rect((float)(guiWidth - 140), (float)(guiHeight - 160), 90f, 180f));
+			menuRect = new Rect(guiWidth - 140, guiHeight - 160, 90f, 180f);
 			GUILayout.BeginArea(menuRect);
 			GUILayout.BeginHorizontal();
 			GUILayout.BeginVertical();
 			if (controller.UpThisFrame)
 			{
-				currentControlIndex = checked(currentControlIndex - 1);
+				currentControlIndex = currentControlIndex - 1;
 			}
 			else if (controller.DownThisFrame)
 			{
-				currentControlIndex = checked(currentControlIndex + 1);
+				currentControlIndex = currentControlIndex + 1;
 			}
 			// Selection wraps: up from Play goes to Quit, down from Quit goes to Play.
 			if (currentControlIndex < 0)

@@ -23,13 +23,13 @@ public class NextRabbitIndicatorScript : MonoBehaviour
 
 	public virtual void Start()
 	{
-		lightComponent = (Light)((Component)this).GetComponent(typeof(Light));
+		lightComponent = (Light)GetComponent(typeof(Light));
 	}
 
 	public virtual void Update()
 	{
 		// Linear ramp: at speed 60, 8 to 0 takes about 0.13 s.
-		lightComponent.intensity = lightComponent.intensity + (float)lightFadeDirection * lightThrobSpeed * Time.deltaTime;
+		lightComponent.intensity = lightComponent.intensity + lightFadeDirection * lightThrobSpeed * Time.deltaTime;
 		// The intensity is clamped to the bound on reversal so overshoot from a long frame does
 		// not accumulate.
 		if (lightFadeDirection == -1 && !(lightComponent.intensity > minLightIntensity))

@@ -22,12 +22,12 @@ public class PlayerKeyboardMovement : MonoBehaviour
 
 	public virtual void Start()
 	{
-		((Component)this).animation["idle"].wrapMode = WrapMode.ClampForever;
-		((Component)this).animation["run"].wrapMode = WrapMode.Loop;
-		((Component)this).animation["idle"].layer = -1;
-		((Component)this).animation["run"].layer = -1;
-		((Component)this).animation.Stop();
-		controller = (CharacterController)((Component)this).GetComponent(typeof(CharacterController));
+		animation["idle"].wrapMode = WrapMode.ClampForever;
+		animation["run"].wrapMode = WrapMode.Loop;
+		animation["idle"].layer = -1;
+		animation["run"].layer = -1;
+		animation.Stop();
+		controller = (CharacterController)GetComponent(typeof(CharacterController));
 	}
 
 	public virtual void Update()
@@ -41,12 +41,12 @@ public class PlayerKeyboardMovement : MonoBehaviour
 		if (Input.GetButton("Run"))
 		{
 			speed = runSpeed;
-			((Component)this).animation["run"].speed = 1.2f;
+			animation["run"].speed = 1.2f;
 		}
 		else
 		{
 			speed = walkSpeed;
-			((Component)this).animation["run"].speed = 1f;
+			animation["run"].speed = 1f;
 		}
 		Vector3 forward = Camera.main.transform.TransformDirection(Vector3.forward);
 		// The camera direction is flattened to the ground plane so a tilted camera does not slow
@@ -61,13 +61,13 @@ public class PlayerKeyboardMovement : MonoBehaviour
 		// Dead zone: stick drift below 0.1 counts as idle.
 		if (!(direction.magnitude >= 0.1f))
 		{
-			((Component)this).animation.CrossFade("idle", 0.125f);
+			animation.CrossFade("idle", 0.125f);
 			return;
 		}
 		direction = direction.normalized;
 		// SimpleMove takes units per second and applies gravity itself, so no deltaTime here.
 		controller.SimpleMove(direction * speed);
-		((Component)this).transform.rotation = Quaternion.LookRotation(direction);
-		((Component)this).animation.CrossFade("run", 0.125f);
+		transform.rotation = Quaternion.LookRotation(direction);
+		animation.CrossFade("run", 0.125f);
 	}
 }

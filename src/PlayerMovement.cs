@@ -29,7 +29,7 @@ public class PlayerMovement : MonoBehaviour
 	public virtual void Start()
 	{
 		animationObject.animation.Play("idle");
-		targetPosition = ((Component)this).transform.position;
+		targetPosition = transform.position;
 	}
 
 	public virtual void Update()
@@ -53,7 +53,7 @@ public class PlayerMovement : MonoBehaviour
 		int layer_mask = 256;
 		if (Physics.Raycast(ray, out hit, float.PositiveInfinity, layer_mask))
 		{
-			startPoint = ((Component)this).transform.position;
+			startPoint = transform.position;
 			targetPosition = hit.point;
 			startTime = Time.time;
 		}
@@ -68,18 +68,18 @@ public class PlayerMovement : MonoBehaviour
 			return;
 		}
 		// Stops within minDistance, then snaps; a step never goes past the target.
-		if (!(Vector3.Distance(((Component)this).transform.position, targetPosition) <= minDistance))
+		if (!(Vector3.Distance(transform.position, targetPosition) <= minDistance))
 		{
 			// The direction is fixed from the click's start point, not recomputed toward the
 			// target each frame.
 			Vector3 lerpNorm = (targetPosition - startPoint).normalized;
-			((Component)this).transform.position = ((Component)this).transform.position + lerpNorm * Mathf.Min(speed * Time.deltaTime, Vector3.Distance(((Component)this).transform.position, targetPosition));
-			((Component)this).transform.LookAt(targetPosition);
+			transform.position = transform.position + lerpNorm * Mathf.Min(speed * Time.deltaTime, Vector3.Distance(transform.position, targetPosition));
+			transform.LookAt(targetPosition);
 			animationObject.animation.CrossFade("walk", 0.125f);
 		}
 		else
 		{
-			((Component)this).transform.position = targetPosition;
+			transform.position = targetPosition;
 			animationObject.animation.CrossFade("idle", 0.125f);
 			isMoving = false;
 		}
@@ -88,18 +88,18 @@ public class PlayerMovement : MonoBehaviour
 	public virtual void UpdateOrientation()
 	{
 		int layer_mask = 256;
-		Vector3 feetDirection = ((Component)this).transform.TransformDirection(Vector3.up * (-1));
+		Vector3 feetDirection = transform.TransformDirection(Vector3.up * (-1));
 		// The ray starts one localScale.y above the pivot and casts down, so ground just below the
 		// origin is still found.
-		Vector3 feetPosition = ((Component)this).transform.position + ((Component)this).transform.TransformDirection(Vector3.up * ((Component)this).transform.localScale.y);
+		Vector3 feetPosition = transform.position + transform.TransformDirection(Vector3.up * transform.localScale.y);
 		RaycastHit hit = default(RaycastHit);
 		Vector3 hitNormal = default(Vector3);
 		if (Physics.Raycast(feetPosition, feetDirection, out hit, float.PositiveInfinity, layer_mask))
 		{
 			hitNormal = hit.normal;
-			((Component)this).transform.LookAt(targetPosition, hitNormal);
+			transform.LookAt(targetPosition, hitNormal);
 			currentHit = hit;
-			((Component)this).transform.position = hit.point;
+			transform.position = hit.point;
 		}
 	}
 }

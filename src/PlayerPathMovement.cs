@@ -44,9 +44,9 @@ public class PlayerPathMovement : MonoBehaviour
 		int layer_mask = 256;
 		if (Physics.Raycast(ray, out hit, float.PositiveInfinity, layer_mask))
 		{
-			startPoint = ((Component)this).transform.position;
+			startPoint = transform.position;
 			targetPosition = hit.point;
-			((Seeker)((Component)this).GetComponent(typeof(Seeker))).StartPath(((Component)this).transform.position, targetPosition);
+			((Seeker)GetComponent(typeof(Seeker))).StartPath(transform.position, targetPosition);
 		}
 	}
 
