@@ -36,13 +36,11 @@ public class BirdGuidanceMovementScript : MonoBehaviour
 			transform.LookAt(targetRabbit.transform);
 			
 			// Keeps only the yaw from LookAt so the flight stays level.
-			int xRotation = 0;
 			Vector3 eulerAngles = transform.eulerAngles;
-			eulerAngles.x = xRotation;
+			eulerAngles.x = 0;
 			transform.eulerAngles = eulerAngles;
-			int zRotation = xRotation;
 			eulerAngles = transform.eulerAngles;
-			eulerAngles.z = zRotation;
+			eulerAngles.z = 0;
 			transform.eulerAngles = eulerAngles;
 			// Backs off flightRadius behind the player so the pass starts out of view, e.g. 1838
 			// units back.

@@ -81,18 +81,13 @@ public class CreditsScript : MonoBehaviour
 	
 	public virtual void OnGUI ()
 	{
-		Matrix4x4 backupMatrix;
-		backupMatrix = default(Matrix4x4);
-		Matrix4x4 scaledMatrix;
-		scaledMatrix = default(Matrix4x4);
-		
 		int nativeScreenWidth = 760;
 		int nativeScreenHeight = 430;
 		
 		// Relative scaling: http://forum.unity3d.com/threads/73485-Relative-scaling-of-GUI-content-for-different-aspect-ratios
-		backupMatrix = GUI.matrix;
+		Matrix4x4 backupMatrix = GUI.matrix;
 		// Scales a 760x430 layout to the screen, e.g. 1520x860 gives a scale of 2 on both axes.
-		scaledMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(((1.0f * Screen.width) / nativeScreenWidth), ((1.0f * Screen.height) / nativeScreenHeight), 1));
+		Matrix4x4 scaledMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(((1.0f * Screen.width) / nativeScreenWidth), ((1.0f * Screen.height) / nativeScreenHeight), 1));
 		GUI.matrix = scaledMatrix;
 		GUI.skin = skin;
 		
@@ -117,10 +112,8 @@ public class CreditsScript : MonoBehaviour
 		
 		// Draws the full-screen overlay last so it covers the credits; at alpha 1 the screen is
 		// hidden.
-		float guiAlpha = overlayAlpha;
 		Color color = GUI.color;
-		float guiAlpha1 = guiAlpha;
-		color.a = guiAlpha1;
+		color.a = overlayAlpha;
 		GUI.color = color;
 		// Screen.width / Screen.height is integer division, e.g. 1920/1080 gives 1.
 		GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeOutTexture, ScaleMode.StretchToFill, true, Screen.width / Screen.height);

@@ -47,19 +47,17 @@ public class LoadingScreenText : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		Matrix4x4 guiMatrix = default(Matrix4x4);
 		int guiWidth = 760;
 		int guiHeight = 430;
 		// Scales a fixed 760x430 layout to the screen, so rects below are in that virtual space,
 		// e.g. at 1520x860 every unit is two pixels.
-		guiMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1f * Screen.width / guiWidth, 1f * Screen.height / guiHeight, 1f));
+		Matrix4x4 guiMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1f * Screen.width / guiWidth, 1f * Screen.height / guiHeight, 1f));
 		GUI.matrix = guiMatrix;
 		GUI.skin = skin;
-		Rect loadingTextRect = default(Rect);
 		Color guiColor = GUI.color;
 		guiColor.a = guiAlpha;
 		GUI.color = guiColor;
-		loadingTextRect = new Rect(320f, 200f, 200f, 80f);
+		Rect loadingTextRect = new Rect(320f, 200f, 200f, 80f);
 		GUI.Label(loadingTextRect, "Loading ...");
 	}
 }

@@ -96,10 +96,9 @@ public class MainMenuScript : MonoBehaviour
 		// Input is polled from OnGUI, which runs several times per frame; the emulator's per-frame
 		// flags are what keep one press from moving the selection more than once.
 		controller.Update();
-		Matrix4x4 guiMatrix = default(Matrix4x4);
 		int guiWidth = 760;
 		int guiHeight = 430;
-		guiMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1f * Screen.width / guiWidth, 1f * Screen.height / guiHeight, 1f));
+		Matrix4x4 guiMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1f * Screen.width / guiWidth, 1f * Screen.height / guiHeight, 1f));
 		GUI.matrix = guiMatrix;
 		if (menuActive)
 		{
@@ -121,8 +120,7 @@ public class MainMenuScript : MonoBehaviour
 			Color buttonColor = GUI.color;
 			buttonColor.a = guiAlpha;
 			GUI.color = buttonColor;
-			Rect menuRect = default(Rect);
-			menuRect = new Rect(guiWidth - 140, guiHeight - 160, 90f, 180f);
+			Rect menuRect = new Rect(guiWidth - 140, guiHeight - 160, 90f, 180f);
 			GUILayout.BeginArea(menuRect);
 			GUILayout.BeginHorizontal();
 			GUILayout.BeginVertical();

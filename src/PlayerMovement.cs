@@ -48,7 +48,7 @@ public class PlayerMovement : MonoBehaviour
 	public virtual void UpdateTargetPosition()
 	{
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-		RaycastHit hit = default(RaycastHit);
+		RaycastHit hit;
 		// Bit mask 256 selects only layer 8.
 		int layer_mask = 256;
 		if (Physics.Raycast(ray, out hit, float.PositiveInfinity, layer_mask))
@@ -92,11 +92,10 @@ public class PlayerMovement : MonoBehaviour
 		// The ray starts one localScale.y above the pivot and casts down, so ground just below the
 		// origin is still found.
 		Vector3 feetPosition = transform.position + transform.TransformDirection(Vector3.up * transform.localScale.y);
-		RaycastHit hit = default(RaycastHit);
-		Vector3 hitNormal = default(Vector3);
+		RaycastHit hit;
 		if (Physics.Raycast(feetPosition, feetDirection, out hit, float.PositiveInfinity, layer_mask))
 		{
-			hitNormal = hit.normal;
+			Vector3 hitNormal = hit.normal;
 			transform.LookAt(targetPosition, hitNormal);
 			currentHit = hit;
 			transform.position = hit.point;

@@ -40,7 +40,7 @@ public class PlayerPathMovement : MonoBehaviour
 	public virtual void UpdateTargetPosition()
 	{
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-		RaycastHit hit = default(RaycastHit);
+		RaycastHit hit;
 		int layer_mask = 256;
 		if (Physics.Raycast(ray, out hit, float.PositiveInfinity, layer_mask))
 		{

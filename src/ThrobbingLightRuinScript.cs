@@ -25,11 +25,7 @@ public class ThrobbingLightRuinScript : MonoBehaviour {
 		// Alpha stays untouched, so only brightness pulses.
 		Color color = renderer.material.color;
 		color.r = fadeAmount;
-		renderer.material.color = color;
-		color = renderer.material.color;
 		color.g = fadeAmount;
-		renderer.material.color = color;
-		color = renderer.material.color;
 		color.b = fadeAmount;
 		renderer.material.color = color;
 	}
