@@ -127,7 +127,7 @@ public class CreditsScript : MonoBehaviour
 		{
 			// Sine of 0 to pi/2 eases the overlay from clear to opaque over 3 seconds while the
 			// volume falls to match.
-			overlayAlpha = Mathf.Lerp(0.0f, 1.0f, Mathf.Sin((Time.time - startTime)/fadeDuration * 3.1415927f * 0.5f));
+			overlayAlpha = Mathf.Lerp(0.0f, 1.0f, Mathf.Sin((Time.time - startTime)/fadeDuration * Mathf.PI * 0.5f));
 			AudioListener.volume = 1.0f - overlayAlpha;
 			yield return null;
 		}
@@ -144,7 +144,7 @@ public class CreditsScript : MonoBehaviour
 		while ((Time.time - startTime) < fadeDuration)
 		{
 			// Eases the overlay from opaque to clear over 10 seconds.
-			overlayAlpha = Mathf.Lerp(1.0f, 0, Mathf.Sin((Time.time - startTime)/fadeDuration * 3.1415927f * 0.5f));
+			overlayAlpha = Mathf.Lerp(1.0f, 0, Mathf.Sin((Time.time - startTime)/fadeDuration * Mathf.PI * 0.5f));
 			yield return null;
 		}
 	}

@@ -60,7 +60,7 @@ public class MainMenuScript : MonoBehaviour
 		{
 			// Sine easing: the curve is fast at first and slow near the end; at 5 s of 10 the
 			// overlay alpha is 1 - sin(π/4) ≈ 0.29.
-			overlayAlpha = Mathf.Lerp(1f, 0f, Mathf.Sin((Time.time - startTime) / fadeDuration * ((float)Math.PI) / 2f));
+			overlayAlpha = Mathf.Lerp(1f, 0f, Mathf.Sin((Time.time - startTime) / fadeDuration * Mathf.PI / 2f));
 			yield return null;
 		}
 	}
@@ -72,7 +72,7 @@ public class MainMenuScript : MonoBehaviour
 		Vector3 initialPosition = Camera.main.transform.position;
 		while (Time.time - startTime < panDuration)
 		{
-			Camera.main.transform.position = Vector3.Lerp(initialPosition, finalCameraPosition, Mathf.Sin((Time.time - startTime) / panDuration * ((float)Math.PI) / 2f));
+			Camera.main.transform.position = Vector3.Lerp(initialPosition, finalCameraPosition, Mathf.Sin((Time.time - startTime) / panDuration * Mathf.PI / 2f));
 			yield return null;
 		}
 		// The menu only appears and accepts input after the pan ends, about 10 s after Start.
@@ -86,7 +86,7 @@ public class MainMenuScript : MonoBehaviour
 		float fadeDuration = 3f;
 		while (Time.time - startTime < fadeDuration)
 		{
-			guiAlpha = Mathf.Lerp(0f, 1f, Mathf.Sin((Time.time - startTime) / fadeDuration * ((float)Math.PI) / 2f));
+			guiAlpha = Mathf.Lerp(0f, 1f, Mathf.Sin((Time.time - startTime) / fadeDuration * Mathf.PI / 2f));
 			yield return null;
 		}
 	}
@@ -188,7 +188,7 @@ public class MainMenuScript : MonoBehaviour
 		float fadeDuration = 3f;
 		while (Time.time - startTime < fadeDuration)
 		{
-			overlayAlpha = Mathf.Lerp(0f, 1f, Mathf.Sin((Time.time - startTime) / fadeDuration * ((float)Math.PI) / 2f));
+			overlayAlpha = Mathf.Lerp(0f, 1f, Mathf.Sin((Time.time - startTime) / fadeDuration * Mathf.PI / 2f));
 			// Audio fades opposite to the overlay, reaching silence as the screen goes fully
 			// covered.
 			AudioListener.volume = 1f - overlayAlpha;
@@ -203,7 +203,7 @@ public class MainMenuScript : MonoBehaviour
 		float fadeDuration = 3f;
 		while (Time.time - startTime < fadeDuration)
 		{
-			overlayAlpha = Mathf.Lerp(0f, 1f, Mathf.Sin((Time.time - startTime) / fadeDuration * ((float)Math.PI) / 2f));
+			overlayAlpha = Mathf.Lerp(0f, 1f, Mathf.Sin((Time.time - startTime) / fadeDuration * Mathf.PI / 2f));
 			AudioListener.volume = 1f - overlayAlpha;
 			yield return null;
 		}
@@ -216,7 +216,7 @@ public class MainMenuScript : MonoBehaviour
 		float fadeDuration = 3f;
 		while (Time.time - startTime < fadeDuration)
 		{
-			overlayAlpha = Mathf.Lerp(0f, 1f, Mathf.Sin((Time.time - startTime) / fadeDuration * ((float)Math.PI) / 2f));
+			overlayAlpha = Mathf.Lerp(0f, 1f, Mathf.Sin((Time.time - startTime) / fadeDuration * Mathf.PI / 2f));
 			AudioListener.volume = 1f - overlayAlpha;
 			yield return null;
 		}

@@ -146,6 +146,7 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
+		public const float PI = MathF.PI;
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
 		public static float Sin(float f) => MathF.Sin(f);
 		public static float Min(float a, float b) => Math.Min(a, b);
