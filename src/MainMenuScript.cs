@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -143,7 +142,7 @@ public class MainMenuScript : MonoBehaviour
 			}
 			// Control names "0", "1", "2" match currentControlIndex so FocusControl below can
 			// highlight the selected button.
-			GUI.SetNextControlName(RuntimeServices.op_Addition(string.Empty, 0));
+			GUI.SetNextControlName("0");
 			GUILayout.Button("Play");
 			// Mouse clicks on the buttons are ignored; only the select key acts, and only for the
 			// focused index.
@@ -153,14 +152,14 @@ public class MainMenuScript : MonoBehaviour
 				guiReadyForKeyInput = false;
 				StartCoroutine(FadeOutAndStart());
 			}
-			GUI.SetNextControlName(RuntimeServices.op_Addition(string.Empty, 1));
+			GUI.SetNextControlName("1");
 			GUILayout.Button("Credits");
 			if (SelectOptionKeyPressed() && currentControlIndex == 1)
 			{
 				guiReadyForKeyInput = false;
 				StartCoroutine(FadeOutAndCredits());
 			}
-			GUI.SetNextControlName(RuntimeServices.op_Addition(string.Empty, 2));
+			GUI.SetNextControlName("2");
 			GUILayout.Button("Quit");
 			if (SelectOptionKeyPressed() && currentControlIndex == 2)
 			{
@@ -168,7 +167,7 @@ public class MainMenuScript : MonoBehaviour
 				StartCoroutine(FadeOutAndQuit());
 			}
 			// Focus must be set after all three named controls exist in this layout pass.
-			GUI.FocusControl(RuntimeServices.op_Addition(string.Empty, currentControlIndex));
+			GUI.FocusControl(currentControlIndex.ToString());
 			GUILayout.EndVertical();
 			GUILayout.EndHorizontal();
 			GUILayout.EndArea();
