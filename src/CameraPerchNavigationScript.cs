@@ -103,9 +103,9 @@ public class CameraPerchNavigationScript : MonoBehaviour
 		transform.position = Vector3.SmoothDamp(transform.position, destination, ref velocity, dampTime);
 		
 		// Re-orient the camera to face the player
-		Quaternion TargetRotation = Quaternion.LookRotation(playerPosition - transform.position);
+		Quaternion targetRotation = Quaternion.LookRotation(playerPosition - transform.position);
 		// Slerp by deltaTime times speed eases toward facing the player rather than snapping.
-		transform.rotation = Quaternion.Slerp(transform.rotation, TargetRotation, Time.deltaTime * lookAtPlayerSpeed);
+		transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * lookAtPlayerSpeed);
 	}
 	
 	public virtual void CompleteOverworldTransition ()

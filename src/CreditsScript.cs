@@ -95,8 +95,7 @@ public class CreditsScript : MonoBehaviour
 		float y = 0.1f;
 		float height = 0.8f;
 		float x = 0.1f;
-		// Width is scaled by height and height by width; both are 0.8, so the result matches.
-		Rect creditsRect = new Rect((nativeScreenWidth * x), (nativeScreenHeight * y), (nativeScreenWidth * height), (nativeScreenHeight * width));
+		Rect creditsRect = new Rect((nativeScreenWidth * x), (nativeScreenHeight * y), (nativeScreenWidth * width), (nativeScreenHeight * height));
 
 		GUILayout.BeginArea(creditsRect);
 		GUILayout.BeginHorizontal();

@@ -72,8 +72,8 @@ public class PlayerMovement : MonoBehaviour
 		{
 			// The direction is fixed from the click's start point, not recomputed toward the
 			// target each frame.
-			Vector3 lerpNorm = (targetPosition - startPoint).normalized;
-			transform.position = transform.position + lerpNorm * Mathf.Min(speed * Time.deltaTime, Vector3.Distance(transform.position, targetPosition));
+			Vector3 direction = (targetPosition - startPoint).normalized;
+			transform.position = transform.position + direction * Mathf.Min(speed * Time.deltaTime, Vector3.Distance(transform.position, targetPosition));
 			transform.LookAt(targetPosition);
 			animationObject.animation.CrossFade("walk", 0.125f);
 		}
