@@ -1,5 +1,5 @@
-// One test a job, played through the example's levels as the host plays them; engine state is static, so
-// the tests run one at a time.
+// One test for each thing the game does, played through the example's levels as the host plays them; engine
+// state is static, so the tests run one at a time.
 using System;
 using System.Collections.Generic;
 using System.IO;
